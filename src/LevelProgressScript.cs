@@ -96,7 +96,7 @@ public class LevelProgressScript : MonoBehaviour {
 		if (other.gameObject.tag == "Coin") {
 			other.gameObject.SetActive (false);
 			// A pickup counts only while below the target. With a target of 25, the win branch
-			// runs on the pickup after the counter reaches 25/25.
+			// runs on the pickup that brings the counter to 25/25.
 			if (CoinsCount < TotalCoins) {
 				CoinsCount++;
 				Coins_Text.text = CoinsCount.ToString () + "/" + TotalCoins.ToString ();
@@ -104,7 +104,9 @@ public class LevelProgressScript : MonoBehaviour {
 				if (PlayerPrefs.GetInt ("BtnSound") == 1) {
 					AudioSource.PlayClipAtPoint (CoinsAudio, other.gameObject.transform.position);
 				}
-			} else if (CoinsCount >= TotalCoins)  {
+			}
+			if (CoinsCount >= TotalCoins)  {
+				MainMenuScript.Scene_Check = false;
 				InGame_Panel.SetActive (false);
 				Passed_Panel.SetActive (true);
 				Time.timeScale = 0f;

@@ -222,6 +222,25 @@ public class JobTests
 	}
 
 	[Fact]
+	public void CoinsCountAndTheLastOnePassesThenNextPlaysTheNextLevel ()
+	{
+		Play (3);
+		for (int i = 0; i < 24; i++)
+			Do ("enter Coin");
+		Assert.Equal ("24/25", Text ("Coins_BG"));
+		Assert.False (On ("Passed_Panel"));
+		Do ("enter Coin", "wait 0.1");
+		Assert.Equal ("25/25", Text ("Coins_BG"));
+		Assert.True (On ("Passed_Panel"));
+		Assert.Equal (4, PlayerPrefs.GetInt ("Level"));
+		Assert.Equal (25, Lines ("PlayClipAtPoint"));
+		Assert.DoesNotContain (Engine.Objects, o => o.name == "Coin" && o.activeSelf);
+		Do ("click Next_Btn_Fnc", "wait 0.1");
+		Assert.Equal ("Level 4", Text ("Des_Panel"));
+		Assert.True (On ("Car4"));
+	}
+
+	[Fact]
 	public void CoinSoundPlaysOnlyWhileSoundIsOn ()
 	{
 		Do ("click SoundON_Fnc");
